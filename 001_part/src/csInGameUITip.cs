@@ -14,7 +14,13 @@ public enum TipsType
     BuyPlus = 5,
     FruitNinjaPlus = 6,
     AppleWatch = 7,
-    Tutorial = 8
+    Tutorial = 8,
+    Combo = 9,
+    Deduction = 10,
+    Freeze = 11,
+    DoubleScore = 12,
+    Party = 13,
+    AddTime = 14
 }
 
 [System.Serializable]

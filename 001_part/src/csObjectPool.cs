@@ -59,7 +59,7 @@ public class csObjectPool : Singleton<csObjectPool>
     /// back in the queue only after 0.5 s. Return each object once per fetch, because every return
     /// queues it again.
     /// </summary>
-    public void ReturnObjectIntoPool(GameObject go, bool delay)
+    public void ReturnObjectIntoPool(GameObject go, bool delay = false)
     {
         if (!delay)
         {
