@@ -47,8 +47,12 @@ namespace HVRCORE
         readonly HashSet<string> pressed = new HashSet<string>();
         int frame = -1;
 
-        public void Press(string what) { Clear(); pressed.Add(what); }
-        void Clear() { if (frame != Time.frameCount) { frame = Time.frameCount; pressed.Clear(); } }
+        /// <summary>Counts in the next frame.</summary>
+        public void Press(string what)
+        {
+            if (frame != Time.frameCount + 1) { frame = Time.frameCount + 1; pressed.Clear(); }
+            pressed.Add(what);
+        }
         bool Has(string what) => frame == Time.frameCount && pressed.Contains(what);
 
         public bool IsButtonPressed(ButtonType button) => Has(button.ToString());

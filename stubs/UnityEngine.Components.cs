@@ -7,12 +7,17 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    /// <summary>Its clip is a blank placeholder of clipLength seconds; a looping source plays until stopped.</summary>
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
+        public bool playOnAwake;
+        public bool loop;
+        public float clipLength = 1f;
         [NonSerialized] bool playing;
-        public bool isPlaying => playing && enabled && gameObject.activeInHierarchy;
-        public void Play() => playing = true;
+        [NonSerialized] float startedAt;
+        public bool isPlaying => playing && (loop || Time.unscaledTime - startedAt < clipLength) && enabled && gameObject.activeInHierarchy;
+        public void Play() { playing = true; startedAt = Time.unscaledTime; }
         public void Stop() => playing = false;
         public void Pause() => playing = false;
     }

@@ -172,6 +172,7 @@ namespace UnityEngine
 
         static void Wake(Component c)
         {
+            if (c is AudioSource source && source.playOnAwake && source.enabled) source.Play();
             if (!(c is MonoBehaviour mb) || mb.destroyed) return;
             if (!mb.awoken)
             {

@@ -172,6 +172,9 @@ public class csLion : MonoBehaviour {
         csObjectsInGame newFruit = Singleton<csObjectPool>.Instance.GetObjectByType(m_CurrentFruit,
                                                                     m_LaunchPoint.position,
                                                                     m_LaunchPoint.rotation);
+        // csGameMode counts a launched LianPu among the pipe fruit, so it is flagged like them to be
+        // counted off when it is sliced or lands.
+        newFruit.m_CreatedByGuanZi = m_CurrentFruit == ObjectType.LianPu;
 
         // VelocityChange ignores mass, so every fruit type leaves the mouth at m_Force units per
         // second.
