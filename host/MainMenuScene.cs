@@ -65,13 +65,17 @@ public static class MainMenuScene
         Decor();
 
         var effects = Obj("Effects", centerEye, P(0, 0, 1f));
-        var freeze = Obj("FreezeEffect", effects.transform, default, false);
-        Add<ParticleSystem>(freeze);
+        GameObject Effect(string name)
+        {
+            var effect = Obj(name, effects.transform, default, false);
+            Add<ParticleSystem>(effect);
+            Mesh(effect);
+            return effect;
+        }
+        var freeze = Effect("FreezeEffect");
         Add<csUnscaledEffects>(freeze);
-        var doubleScore = Obj("DoubleScoreEffect", effects.transform, default, false);
-        Add<ParticleSystem>(doubleScore);
-        var party = Obj("PartyEffect", effects.transform, default, false);
-        Add<ParticleSystem>(party);
+        var doubleScore = Effect("DoubleScoreEffect");
+        var party = Effect("PartyEffect");
 
         Add<csGameManager>(manager, g =>
         {
@@ -171,6 +175,7 @@ public static class MainMenuScene
         Add<SphereCollider>(go, c => c.radius = 0.07f);
         Add<csBombInGame>(go, b =>
         {
+            b.m_Type = ObjectType.Bomb;
             b.m_BombObj = Obj("BombBody", go.transform);
             Mesh(b.m_BombObj);
             b.m_FuseObj = Obj("Fuse", go.transform, P(0, 0.08f, 0), false);
@@ -409,7 +414,7 @@ public static class MainMenuScene
             {
                 b.m_SelectedImg = Child<Image>("Selected", button.transform, default, true, m => { m.sprite = Blank; m.enabled = false; });
                 b.m_TitleText = Label("Title", button.transform, default, "", ids[i]);
-                b.m_TextNormalColor = new Color(1, 1, 1, 1);
+                b.m_TextNormalColor = new Color(1, 1, 1, 0.8f);
                 b.m_TextSelectedColor = new Color(1, 0.8f, 0, 1);
             });
         }
@@ -465,7 +470,7 @@ public static class MainMenuScene
                 g.m_RankText[i] = Label("Rank" + i, grid.transform, P(-0.15f, 0.3f - 0.08f * i, 0));
                 g.m_ScoreText[i] = Label("Score" + i, grid.transform, P(0.15f, 0.3f - 0.08f * i, 0));
             }
-            g.m_NormalDataColor = new Color(1, 1, 1, 1);
+            g.m_NormalDataColor = new Color(1, 1, 1, 0.8f);
             g.m_MineDataColor = new Color(1, 0.8f, 0, 1);
             g.m_BestScoreEffect = Child<ParticleSystem>("BestScoreEffect", board.transform);
         });

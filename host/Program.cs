@@ -97,6 +97,15 @@ public static class Program
         if (Scenes.RightHandAnchor) Scenes.RightHandAnchor.localPosition = OVRInput.GetLocalControllerPosition(OVRInput.Controller.RTouch);
     }
 
+    /// <summary>The canvas groups above a graphic fade it with them.</summary>
+    static float GroupAlpha(Transform t)
+    {
+        float alpha = 1f;
+        for (; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is CanvasGroup g) alpha *= g.alpha;
+        return alpha;
+    }
+
     static string V(Vector3 v) => string.Format(Inv, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z);
 
     /// <summary>What the player would see and hear.</summary>
@@ -120,7 +129,7 @@ public static class Program
                 {
                     case SpriteRenderer r when r.enabled: seen = true; alpha = r.color.a; break;
                     case Renderer r when r.enabled: seen = true; break;
-                    case Graphic g when g.enabled: seen = true; alpha = g.color.a; if (g is Text t) text = t.text; break;
+                    case Graphic g when g.enabled: seen = true; alpha = g.color.a * GroupAlpha(go.transform); if (g is Text t) text = t.text; break;
                     case TextMesh m: seen = true; text = m.text; alpha = m.color.a; break;
                 }
             }
@@ -128,6 +137,7 @@ public static class Program
             var sb = new StringBuilder("  " + GameObjectUtils.GetFullName(go) + " " + V(go.transform.position));
             if (text != null) sb.Append(" \"" + text + "\"");
             if (alpha.HasValue) sb.Append(string.Format(Inv, " alpha {0:F2}", alpha.Value));
+            if (Math.Abs(s.x - 1f) > 0.005f) sb.Append(string.Format(Inv, " scale {0:F2}", s.x));
             Console.WriteLine(sb);
         }
         foreach (var go in all)

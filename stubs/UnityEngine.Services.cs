@@ -23,7 +23,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
+        public static void LogException(Exception e) => Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + string.Join(" / ", (e.StackTrace ?? "").Split((char)10).Take(4).Select(l => l.Trim())));
     }
 
     /// <summary>One key=value a line in PlayerPrefs.txt, read on each call and written on each set.</summary>
