@@ -228,6 +228,9 @@ public static class MainMenuScene
             m.m_JetEffect = jets;
             m.m_UseLion = useLion;
             m.m_FruitsInGuanZi = new List<ObjectType> { ObjectType.Apple, ObjectType.Banana, ObjectType.Orange };
+            m.m_JetMinXForce = 0.5f;
+            m.m_JetMaxXForce = 1.5f;
+            m.m_JetMinYForce = 4f;
         });
         if (useLion)
         {

@@ -46,4 +46,47 @@ public class JobTests
         Assert.True(run.Sees(1, "GameResult/Leaderboard/DataGrid/Rank0"));
         Assert.Contains("ClassicScore=1", run.Prefs);
     }
+
+    /// <summary>The time round's first two waves each throw three fruit from one pipe: one swing slices each.</summary>
+    static Script TwoCombos() => new Script().StartRound(0.4f).At(8.2f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).Look().At(10.24f).Sweep(-0.15f, 0.9f, 2.26f, 1.5f).Look();
+
+    [Fact]
+    public void TimeRoundCountsDownCostsTenForABombBeepsAndEndsAtZero()
+    {
+        var run = new HostRun(TwoCombos().At(20.3f).Sweep(-0.45f, 0.9f, 2.3f, 1.5f).Look().At(33.5f).Look().At(40f).Look());
+        Assert.Equal("00:29", run.Text(0, "InGameUI/TimeInfo/Time"));
+        Assert.Equal("17", run.Text(1, "InGameUI/TimeInfo/Score"));
+        Assert.Equal("7", run.Text(2, "InGameUI/TimeInfo/Score"));
+        Assert.Equal("-10", run.Text(2, "InGameUI/DeductionTip(Clone)/Num"));
+        Assert.Equal("00:04", run.Text(3, "InGameUI/TimeInfo/Time"));
+        Assert.True(run.Sees(3, "sound GameManager/Last5SAudio"));
+        Assert.Equal("00:00", run.Text(4, "InGameUI/TimeInfo/Time"));
+        Assert.True(run.Sees(4, "GameResult"));
+        Assert.Contains("TimeScore=7", run.Prefs);
+    }
+
+    [Fact]
+    public void FreeRoundLionLaunchesItsScheduleAndASlicedLianPuJetsPipeFruit()
+    {
+        var script = new Script().StartRound(0f).At(11.5f).Look().At(15f).Sweep(0.45f, 0.2f, 2f, 1.2f).At(15.82f).Look().At(18.5f).Look();
+        var run = new HostRun(script);
+        Assert.True(run.Sees(0, "sound FreeMode/Lion/LionPrepareAudio"));
+        Assert.Equal("1", run.Text(1, "InGameUI/FreeInfo/Score"));
+        var jetted = run.Seen(1, "ObjectPool/").Where(l => !l.Contains("1.50)") && !l.Contains("/Outline")).ToList();
+        Assert.Equal(3, jetted.Count);
+        Assert.True(run.Sees(2, "GameResult/GameOverTitle"));
+        Assert.Contains("FreeScore=1", run.Prefs);
+    }
+
+    [Fact]
+    public void CombosAddTheirBonusAndChainedCombosRaiseTheFever()
+    {
+        var run = new HostRun(TwoCombos());
+        Assert.Equal("6", run.Text(0, "InGameUI/TimeInfo/Score"));
+        Assert.Equal("+3", run.Text(0, "InGameUI/ComboTip(Clone)/Num"));
+        Assert.True(run.Sees(0, "sound GameManager/ComboAudio1"));
+        Assert.Equal("17", run.Text(1, "InGameUI/TimeInfo/Score"));
+        Assert.Contains("scale 1.50", run.Seen(1, "ComboFever/Fever0").Single());
+        Assert.True(run.Sees(1, "sound GameManager/ComboAudio2"));
+    }
 }
