@@ -36,14 +36,15 @@ public class JobTests
     [Fact]
     public void ClassicRoundScoresSlicesAndEndsOnTheThirdLanding()
     {
-        var script = new Script().StartRound(-0.4f).At(8.2f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).At(14f).Look().At(19.5f).Look();
+        var script = new Script().StartRound(-0.4f).At(8.2f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).At(14f).Look().At(18.5f).Look();
         var run = new HostRun(script);
         Assert.Equal("1", run.Text(0, "InGameUI/ClassicInfo/Score"));
         Assert.True(run.Sees(0, "ClassicInfo/HP0"));
         Assert.True(run.Sees(0, "ClassicInfo/HPEmpty1"));
         Assert.True(run.Sees(0, "ClassicInfo/HPEmpty2"));
         Assert.False(run.Looks[0].ContainsKey("InGameUI/ClassicInfo/HP1"));
-        Assert.True(run.Sees(1, "GameResult/Leaderboard/DataGrid/Rank0"));
+        Assert.Equal("1", run.Text(1, "InGameUI/GameResult/Leaderboard/DataGrid/Score0"));
+        Assert.True(run.Sees(1, "sound GameManager/NewRecordAudio"));
         Assert.Contains("ClassicScore=1", run.Prefs);
     }
 
@@ -72,8 +73,9 @@ public class JobTests
         var run = new HostRun(script);
         Assert.True(run.Sees(0, "sound FreeMode/Lion/LionPrepareAudio"));
         Assert.Equal("1", run.Text(1, "InGameUI/FreeInfo/Score"));
-        var jetted = run.Seen(1, "ObjectPool/").Where(l => !l.Contains("1.50)") && !l.Contains("/Outline")).ToList();
-        Assert.Equal(3, jetted.Count);
+        // Pipe fruit peak under 1.9; the three jetted from the LianPu rise above it.
+        var jetted = run.Seen(1, "ObjectPool/").Where(l => float.Parse(l.Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture) > 1.95f);
+        Assert.Equal(3, jetted.Count());
         Assert.True(run.Sees(2, "GameResult/GameOverTitle"));
         Assert.Contains("FreeScore=1", run.Prefs);
     }
@@ -88,5 +90,60 @@ public class JobTests
         Assert.Equal("17", run.Text(1, "InGameUI/TimeInfo/Score"));
         Assert.Contains("scale 1.50", run.Seen(1, "ComboFever/Fever0").Single());
         Assert.True(run.Sees(1, "sound GameManager/ComboAudio2"));
+    }
+
+    [Fact]
+    public void DoubleScoreDoublesPointsAndFrozenHalvesTime()
+    {
+        var script = new Script().StartRound(0.4f).At(12.26f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).Look()
+            .At(14.3f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).At(16f).Look().At(18f).Look();
+        var run = new HostRun(script);
+        Assert.Equal("2", run.Text(0, "InGameUI/TimeInfo/Score"));
+        Assert.True(run.Sees(0, "Effects/DoubleScoreEffect"));
+        Assert.True(run.Sees(0, "DoubleScoreTip(Clone)"));
+        Assert.Equal("4", run.Text(1, "InGameUI/TimeInfo/Score"));
+        Assert.True(run.Sees(1, "Effects/FreezeEffect"));
+        Assert.True(run.Sees(1, "FreezeTip(Clone)"));
+        Assert.Equal("00:22", run.Text(1, "InGameUI/TimeInfo/Time"));
+        Assert.Equal("00:21", run.Text(2, "InGameUI/TimeInfo/Time"));
+    }
+
+    [Fact]
+    public void ASidewaysSwingFlicksAFruitAndAThrustImpalesOneUntilGameOver()
+    {
+        var flick = new Script().StartRound(0.4f).At(8.4f);
+        for (float x = -0.3f; x <= 0.5f; x += 0.03f) flick.Hand("right", x, 1.86f, 0.9f).Wait(0.02f);
+        var flicked = new HostRun(flick.Look());
+        Assert.Equal("0", flicked.Text(0, "InGameUI/TimeInfo/Score"));
+        Assert.StartsWith("ObjectPool/Apple(Clone) (0.30,", flicked.Seen(0, "ObjectPool/Apple").Single());
+        Assert.True(flicked.Sees(0, "Normal0/ImpactFruitAudio"));
+
+        var thrust = new Script().StartRound(-0.4f).At(8.36f);
+        for (float z = 0f; z <= 0.8f; z += 0.05f) thrust.Hand("right", 0.15f, 1.86f, z).Wait(0.02f);
+        var impaled = new HostRun(thrust.Wait(0.1f).Look().At(12f).Look().At(15.8f).Look());
+        const string skewered = "OVRCameraRig/RightHandAnchor/RightHandPoint/Normal0/Colliders/Apple(Clone)";
+        Assert.Contains("(0.15, 1.86, 1.65)", impaled.Looks[0][skewered]);
+        Assert.Contains("(0.15, 1.86, 1.65)", impaled.Looks[1][skewered]);
+        Assert.True(impaled.Sees(2, "GameResult"));
+        Assert.False(impaled.Looks[2].ContainsKey(skewered));
+    }
+
+    [Fact]
+    public void GameOverShowsTheWindowAroundALowRankAndRetryAndExitWork()
+    {
+        var script = new Script().StartRound(-0.4f).At(19.6f).Look()
+            .Hand("right", -0.4f, 1.3f, 0.25f).Wait(0.1f).Hand("right", 0.3f, 1f, 0.1f).At(24f).Look()
+            .At(36f).Hand("right", 0.4f, 1.3f, 0.25f).Wait(0.1f).Hand("right", 0.3f, 1f, 0.1f).At(41f).Look();
+        var run = new HostRun(script, prefs: "ClassicScore=90;80;70;60;50;40;30;20;10\n");
+        const string grid = "InGameUI/GameResult/Leaderboard/DataGrid/";
+        Assert.Equal(new[] { "1", "6", "7", "8", "9", "10", "" }, Enumerable.Range(0, 7).Select(i => run.Text(0, grid + "Rank" + i)));
+        Assert.Equal("0", run.Text(0, grid + "Score5"));
+        Assert.Contains("alpha 1.00", run.Looks[0][grid + "Rank5"]);
+        Assert.Contains("alpha 0.80", run.Looks[0][grid + "Rank4"]);
+        Assert.False(run.Sees(0, "NewRecordAudio"));
+        Assert.True(run.Sees(1, "sound ClassicMode/GuanZi4/LaunchAudio1"));
+        Assert.False(run.Sees(1, "GameResult"));
+        Assert.True(run.Sees(2, "MainMenu/ClassicItem"));
+        Assert.True(run.Sees(2, "sound GameManager/MenuBGMusic"));
     }
 }
