@@ -74,7 +74,7 @@ public class JobTests
         Assert.True(run.Sees(0, "sound FreeMode/Lion/LionPrepareAudio"));
         Assert.Equal("1", run.Text(1, "InGameUI/FreeInfo/Score"));
         // Pipe fruit peak under 1.9; the three jetted from the LianPu rise above it.
-        var jetted = run.Seen(1, "ObjectPool/").Where(l => float.Parse(l.Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture) > 1.95f);
+        var jetted = run.Seen(1, "ObjectPool/").Where(l => !l.StartsWith("sound") && float.Parse(l.Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture) > 1.95f);
         Assert.Equal(3, jetted.Count());
         Assert.True(run.Sees(2, "GameResult/GameOverTitle"));
         Assert.Contains("FreeScore=1", run.Prefs);
