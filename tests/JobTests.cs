@@ -146,4 +146,60 @@ public class JobTests
         Assert.True(run.Sees(2, "MainMenu/ClassicItem"));
         Assert.True(run.Sees(2, "sound GameManager/MenuBGMusic"));
     }
+
+    static Script Press(Script script, params string[] buttons)
+    {
+        // Each press waits out the pause panel's 0.15 s opening.
+        foreach (var b in buttons) script.Line("press " + b).Wait(0.2f);
+        return script;
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndItsButtonsResumeRestartQuitTheRoundOrTheGame()
+    {
+        var script = new Script().StartRound(0.4f).At(9f);
+        Press(script, "back").Wait(0.1f).Look().Wait(1f).Look();
+        Press(script, "touchpad").Wait(1.3f).Look();
+        Press(script, "back", "swipedown", "touchpad").Wait(4f).Look();
+        Press(script, "back", "swipedown", "swipedown", "touchpad").Wait(3.6f).Look();
+        Press(script, "back", "swipedown").Look();
+        Press(script, "touchpad").Look();
+        var run = new HostRun(script);
+        const string panel = "OVRCameraRig/CenterEyeAnchor/PausePanel/";
+        Assert.Contains("alpha 1.00", run.Looks[0][panel + "Button0/Title"]);
+        Assert.True(run.Sees(0, panel + "Button0/Selected"));
+        Assert.Equal("00:28", run.Text(0, "InGameUI/TimeInfo/Time"));
+        Assert.Equal("00:28", run.Text(1, "InGameUI/TimeInfo/Time"));
+        Assert.Equal("00:27", run.Text(2, "InGameUI/TimeInfo/Time"));
+        Assert.Contains("alpha 0.00", run.Looks[2][panel + "Button0/Title"]);
+        Assert.Equal("00:28", run.Text(3, "InGameUI/TimeInfo/Time"));
+        Assert.True(run.Sees(4, "MainMenu/ClassicItem"));
+        Assert.True(run.Sees(5, panel + "Button2/Selected"));
+        Assert.False(run.Sees(5, panel + "Button1"));
+        Assert.EndsWith("quit", run.Output.Trim());
+    }
+
+    [Fact]
+    public void TheGripPutsTheHeldSwordOnItsRackSlotAndTakesItBack()
+    {
+        var script = new Script().Wait(4.5f).Hand("right", -0.6f, 0.6f, 0.4f).Wait(0.1f).Line("grip right 1").Wait(0.1f).Look();
+        script.Line("grip right 0").Wait(0.1f).Line("grip right 1").Wait(1.2f).Look();
+        var run = new HostRun(script, "MainMenu");
+        Assert.True(run.Sees(0, "SwordCarrier/SwordArea0/Sword"));
+        Assert.False(run.Sees(0, "RightHandPoint/Normal0"));
+        Assert.True(run.Sees(1, "SwordCarrier/SwordArea0/Empty"));
+        Assert.True(run.Sees(1, "RightHandPoint/Normal0/DaoRen"));
+        Assert.Contains("SwordInfo=1;3;-1#2;0;1", run.Prefs);
+    }
+
+    [Fact]
+    public void TheTenthPlayUnlocksNormal1AndTheRackPlaysItsUnlock()
+    {
+        var script = new Script().StartRound(-0.4f).At(8.5f);
+        Press(script, "back", "swipedown", "swipedown", "touchpad").At(11.6f).Look().At(13.5f).Look();
+        var run = new HostRun(script, prefs: "TotalPlayNum=9\n");
+        Assert.True(run.Sees(0, "SwordCarrier/SwordArea1/Lock"));
+        Assert.False(run.Sees(1, "SwordCarrier/SwordArea1/Lock"));
+        Assert.Contains("SwordInfo=1;3;-1#2;1;1", run.Prefs);
+    }
 }
