@@ -112,10 +112,11 @@ public static class Program
     static void Look()
     {
         var all = Engine.AllObjects.Where(o => o.activeInHierarchy).ToList();
-        var camera = all.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         Console.WriteLine(string.Format(Inv, "t {0:F2}", Time.unscaledTime));
-        if (camera != null)
-            Console.WriteLine("camera " + V(camera.transform.position) + " rotation " + V(camera.transform.eulerAngles));
+        foreach (var camera in all.Select(o => o.GetComponent<Camera>()).Where(c => c != null && c.enabled))
+            Console.WriteLine(string.Format(Inv, "camera {0} {1} rotation {2} {3} {4} clip {5:F2}..{6:F2}", GameObjectUtils.GetFullName(camera.gameObject),
+                V(camera.transform.position), V(camera.transform.eulerAngles), camera.clearFlags, camera.backgroundColor, camera.nearClipPlane, camera.farClipPlane));
+        if (!Cursor.visible) Console.WriteLine("cursor hidden");
         foreach (var go in all)
         {
             var s = go.transform.lossyScale;
@@ -123,14 +124,21 @@ public static class Program
             string text = null;
             float? alpha = null;
             bool seen = false;
+            Sprite sprite = null;
             foreach (var c in go.GetComponents<Component>())
             {
                 switch (c)
                 {
-                    case SpriteRenderer r when r.enabled: seen = true; alpha = r.color.a; break;
+                    case SpriteRenderer r when r.enabled: seen = true; alpha = r.color.a; sprite = r.sprite; break;
                     case Renderer r when r.enabled: seen = true; break;
-                    case Graphic g when g.enabled: seen = true; alpha = g.color.a * GroupAlpha(go.transform); if (g is Text t) text = t.text; break;
+                    case Graphic g when g.enabled:
+                        seen = true;
+                        alpha = g.color.a * GroupAlpha(go.transform);
+                        if (g is Text t) text = t.text;
+                        if (g is Image i) sprite = i.sprite;
+                        break;
                     case TextMesh m: seen = true; text = m.text; alpha = m.color.a; break;
+                    case Light l when l.enabled: Console.WriteLine(string.Format(Inv, "  light {0} intensity {1:F2}", GameObjectUtils.GetFullName(go), l.intensity)); break;
                 }
             }
             if (!seen) continue;
@@ -138,6 +146,9 @@ public static class Program
             if (text != null) sb.Append(" \"" + text + "\"");
             if (alpha.HasValue) sb.Append(string.Format(Inv, " alpha {0:F2}", alpha.Value));
             if (Math.Abs(s.x - 1f) > 0.005f) sb.Append(string.Format(Inv, " scale {0:F2}", s.x));
+            var euler = go.transform.eulerAngles;
+            if (euler.sqrMagnitude > 1e-4f) sb.Append(" rotation " + V(euler));
+            if (sprite != null && sprite != Scenes.Blank) sb.Append(" sprite " + sprite.name);
             Console.WriteLine(sb);
         }
         foreach (var go in all)

@@ -48,9 +48,9 @@ public class HostRun
     public readonly string Folder;
     public readonly List<Dictionary<string, string>> Looks = new List<Dictionary<string, string>>();
 
-    public HostRun(Script script, string scene = null, string prefs = null, string language = null)
+    public HostRun(Script script, string scene = null, string prefs = null, string language = null, string folder = null)
     {
-        Folder = Directory.CreateTempSubdirectory("host").FullName;
+        Folder = folder ?? Directory.CreateTempSubdirectory("host").FullName;
         if (prefs != null) File.WriteAllText(Path.Combine(Folder, "PlayerPrefs.txt"), prefs);
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll") + (scene == null ? "" : " " + scene))
         {
@@ -73,12 +73,15 @@ public class HostRun
         {
             if (line.StartsWith("t ")) Looks.Add(look = new Dictionary<string, string>());
             else if (look != null && line.StartsWith("  ")) look[Key(line.Trim())] = line.Trim();
+            else if (look != null && line.StartsWith("camera ")) look[line.Split(' ')[1]] = line.Trim();
+            else if (look != null && line.StartsWith("cursor ")) look[line.Trim()] = line.Trim();
         }
     }
 
     /// <summary>An object's full name, or "sound name".</summary>
     static string Key(string line)
     {
+        if (line.StartsWith("light ")) return string.Join(" ", line.Split(' ').Take(2));
         int at = line.IndexOf(" (", StringComparison.Ordinal);
         return line.StartsWith("sound ") || at < 0 ? line : line.Substring(0, at);
     }

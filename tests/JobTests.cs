@@ -4,6 +4,7 @@ using Xunit;
 /// <summary>Each job run from the start, in the host, as a player would.</summary>
 public class JobTests
 {
+    static float Intensity(string line) => float.Parse(line.Split("intensity ")[1], System.Globalization.CultureInfo.InvariantCulture);
     static float Alpha(string line) => float.Parse(line.Split("alpha ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
 
     [Fact]
@@ -201,5 +202,73 @@ public class JobTests
         Assert.True(run.Sees(0, "SwordCarrier/SwordArea1/Lock"));
         Assert.False(run.Sees(1, "SwordCarrier/SwordArea1/Lock"));
         Assert.Contains("SwordInfo=1;3;-1#2;1;1", run.Prefs);
+    }
+
+    [Fact]
+    public void TheFirstRunOnAChineseSystemStoresChineseAndEverythingFollowsTheStoredLanguage()
+    {
+        var look = new Script().Wait(1.5f).Look();
+        var chinese = new HostRun(look, "MainMenu", language: "zh_CN.UTF-8");
+        Assert.Equal("经典模式", chinese.Text(0, "MainMenu/ClassicLabel"));
+        Assert.Contains("sprite Chinese", chinese.Looks[0]["MainMenu/TitleImage"]);
+        Assert.True(chinese.Sees(0, "MainMenu/TitleArt/Chinese"));
+        Assert.False(chinese.Sees(0, "MainMenu/TitleArt/English"));
+        Assert.Contains("Language=1", chinese.Prefs);
+
+        var stored = new HostRun(look, "MainMenu", "Language=0\n", "zh_CN.UTF-8");
+        Assert.Equal("Classic", stored.Text(0, "MainMenu/ClassicLabel"));
+        Assert.Contains("sprite English", stored.Looks[0]["MainMenu/TitleImage"]);
+        Assert.True(stored.Sees(0, "MainMenu/TitleArt/English"));
+    }
+
+    [Fact]
+    public void BestsAndCountersLastFromRunToRun()
+    {
+        var first = new HostRun(new Script().StartRound(-0.4f).At(8.2f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).At(19f));
+        var second = new HostRun(new Script().Wait(1.5f).Look(), "MainMenu", folder: first.Folder);
+        Assert.Equal("1", second.Text(0, "MainMenu/HeroRanks/ClassicBest"));
+        Assert.Contains("TotalPlayNum=1", second.Prefs);
+        Assert.Contains("ClassicScore=1", second.Prefs);
+    }
+
+    [Fact]
+    public void EyeCamerasGetTheirClearFlagsColourAndClipPlanesAtStart()
+    {
+        var run = new HostRun(new Script().Wait(0.02f).Look(), "MainMenu");
+        foreach (var eye in new[] { "OVRCameraRig/CenterEyeAnchor/LeftEye", "OVRCameraRig/CenterEyeAnchor/RightEye" })
+            Assert.EndsWith("SolidColor RGBA(0.05, 0.05, 0.10, 1.00) clip 0.05..200.00", run.Looks[0][eye]);
+    }
+
+    [Fact]
+    public void Fire1BurnsTheThreeFusesToTheirExplosionsAndFire2ResetsThem()
+    {
+        var script = Press(new Script(), "fire1").At(1.2f).Look().At(4.2f).Look().At(8.2f).Look().At(9.5f).Look();
+        var run = new HostRun(Press(script, "fire2").Look(), "BombDemo");
+        Assert.True(run.Sees(0, "Bomb_ShortFuse/BombExplode"));
+        Assert.True(run.Looks[0].ContainsKey("Bomb_MediumFuse/Bomb"));
+        Assert.True(run.Sees(1, "Bomb_MediumFuse/BombExplode"));
+        Assert.True(run.Looks[1].ContainsKey("Bomb_LongFuse/Bomb"));
+        Assert.True(run.Sees(2, "Bomb_LongFuse/BombExplode"));
+        Assert.True(run.Sees(2, "sound Bomb_LongFuse/ExplodeAudio"));
+        Assert.InRange(Intensity(run.Looks[2]["light Bomb_LongFuse/ExplodeLight"]), 0.1f, 1.49f);
+        Assert.Equal(0f, Intensity(run.Looks[3]["light Bomb_LongFuse/ExplodeLight"]));
+        Assert.True(run.Looks[4].ContainsKey("Bomb_LongFuse/Bomb"));
+        Assert.False(run.Sees(4, "BombExplode"));
+    }
+
+    [Fact]
+    public void ADragOutsideTheTopLeftCornerOrbitsTheCameraWithItsPitchHeld()
+    {
+        var script = new Script().Line("mouse 0 100 600 5 0").Wait(0.02f).Look()
+            .Line("mouse 0 600 400 1 0").Wait(0.02f).Look()
+            .Line("mouse 0 600 400 0 -100").Wait(0.02f).Look()
+            .Wait(0.02f).Look();
+        var run = new HostRun(script, "BombDemo");
+        Assert.Contains("(0.00, 2.00, -10.00) rotation (-0.00, 0.00, -0.00)", run.Looks[0]["Main"]);
+        Assert.False(run.Looks[0].ContainsKey("cursor hidden"));
+        Assert.Contains("(-0.87, 0.50, -9.96) rotation (-0.00, 5.00, -0.00)", run.Looks[1]["Main"]);
+        Assert.True(run.Looks[1].ContainsKey("cursor hidden"));
+        Assert.Contains("rotation (80.00, 5.00, 0.00)", run.Looks[2]["Main"]);
+        Assert.False(run.Looks[3].ContainsKey("cursor hidden"));
     }
 }
