@@ -614,7 +614,7 @@ public static class MainMenuScene
         var spinner = Obj("MenuSpinner", null, P(1.2f, 1.5f, 1.5f));
         Mesh(spinner);
         Add<RotateObject>(spinner, r => r.rotation = P(0, 45f, 0));
-        var controllerModel = Obj("ControllerModel", RightHandAnchor);
+        var controllerModel = Obj("ControllerModel", null, P(0.6f, 1.2f, 0.6f));
         Mesh(controllerModel);
         var neo = Obj("NeoModel", controllerModel.transform);
         Mesh(neo);
