@@ -1,29 +1,15 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class PlayerDataTests
 {
-    /// <summary>A new working folder, so PlayerPrefs.txt starts empty, and csPlayerData loaded from it.</summary>
-    internal static string FreshPrefs(string prefs = "")
-    {
-        var dir = Directory.CreateTempSubdirectory("prefs").FullName;
-        Directory.SetCurrentDirectory(dir);
-        File.WriteAllText("PlayerPrefs.txt", prefs);
-        typeof(csPlayerData).GetField("SwordInfoList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-            .SetValue(null, new List<SwordInfo>());
-        new GameObject("PlayerData").AddComponent<csPlayerData>();
-        return dir;
-    }
-
     [Fact]
     public void SaveScoreKeepsEachModeHighestFirstWithoutRepeatsAndSavesIt()
     {
-        FreshPrefs();
+        Game.Load();
         foreach (var s in new[] { 30, 50, 10, 50 })
             csPlayerData.SaveScore(SceneType.ClassicModel, s);
         csPlayerData.SaveScore(SceneType.TimeModel, 7);
@@ -39,9 +25,9 @@ public class PlayerDataTests
     }
 
     [Fact]
-    public void LeaderboardShowsRankOneAndTheWindowAroundALowRank()
+    public void LeaderboardShowsTheTopSevenOrRankOneAndTheWindowAroundALowRank()
     {
-        FreshPrefs("FreeScore=100;90;80;70;60;50;40;30;20;10");
+        Game.Load("FreeScore=100;90;80;70;60;50;40;30;20;10\n");
         var board = csPlayerData.GetScore(SceneType.FreeModel, 20);
         Assert.Equal(new[] { 1, 5, 6, 7, 8, 9, 10 }, board.Select(r => r.Rank));
         Assert.Equal(9, board.Single(r => r.IsMine).Rank);
@@ -49,5 +35,35 @@ public class PlayerDataTests
         var top = csPlayerData.GetScore(SceneType.FreeModel, 40);
         Assert.Equal(Enumerable.Range(1, 7), top.Select(r => r.Rank));
         Assert.Equal(7, top.Single(r => r.IsMine).Rank);
+    }
+
+    [Fact]
+    public void SwordDataIsSavedInTheFormatItIsReadBackIn()
+    {
+        Game.Load();
+        csPlayerData.RemoveSwordFromHand(Sword.Normal0, 0);
+        csPlayerData.SetLeftHandSword(Sword.Normal1);
+        Assert.Contains("SwordInfo=1;1;0#2;2;-1#3;0;2#4;0;3#5;0;4", File.ReadAllText("PlayerPrefs.txt"));
+
+        Game.Load(File.ReadAllText("PlayerPrefs.txt"));
+        Assert.Equal(Sword.Normal1, csPlayerData.GetHandSword(OVRInput.Controller.LTouch));
+        Assert.Equal(Sword.None, csPlayerData.GetHandSword(OVRInput.Controller.RTouch));
+        Assert.Equal(0, csPlayerData.GetSwordInfo(Sword.Normal0).CarrierIndex);
+    }
+
+    [Fact]
+    public void TenPlaysFiveFrozenSlicesAndAFreeBestOf2000UnlockTheirSwords()
+    {
+        Game.Load("TotalPlayNum=8\nTotalSliceFreeze=3\n");
+        csPlayerData.AddTotalPlayNum();
+        csPlayerData.AddTotalSliceFreeze();
+        csPlayerData.SaveScore(SceneType.FreeModel, 1999);
+        Assert.True(new[] { Sword.Normal1, Sword.Freeze, Sword.Lucky }.All(s => csPlayerData.GetSwordInfo(s).State == 0));
+
+        csPlayerData.AddTotalPlayNum();
+        csPlayerData.AddTotalSliceFreeze();
+        csPlayerData.SaveScore(SceneType.FreeModel, 2000);
+        Assert.True(new[] { Sword.Normal1, Sword.Freeze, Sword.Lucky }.All(s => csPlayerData.GetSwordInfo(s).State == 1));
+        Assert.Equal(new[] { Sword.Normal1, Sword.Freeze, Sword.Lucky }, csGameSettings.m_ReadyToUnlockSwordList);
     }
 }
