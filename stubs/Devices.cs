@@ -21,7 +21,6 @@ public static class OVRInput
     public static Quaternion GetLocalControllerRotation(Controller c) => rotations.TryGetValue(c, out var r) ? r : Quaternion.identity;
     public static float Get(Axis1D axis, Controller c) => handTriggers.TryGetValue(c, out var v) ? v : 0f;
     public static void SetControllerVibration(float frequency, float amplitude, Controller c) => vibrations[c] = amplitude;
-    public static float GetControllerVibration(Controller c) => vibrations.TryGetValue(c, out var v) ? v : 0f;
 }
 
 public class OVRGrabbable : MonoBehaviour { }
@@ -84,14 +83,9 @@ namespace HVRCORE
 
     public static class HVRPluginCore
     {
-        public static float NearClipPlane { get; private set; }
-        public static float FarClipPlane { get; private set; }
-
         /// <summary>Sets both eye cameras' clip planes.</summary>
         public static void HVR_SetClipPlaneParams(float near, float far)
         {
-            NearClipPlane = near;
-            FarClipPlane = far;
             foreach (var eye in new[] { HVRLayoutCore.m_LeftCamObj, HVRLayoutCore.m_RightCamObj })
             {
                 var cam = eye != null ? eye.GetComponent<Camera>() : null;

@@ -29,7 +29,6 @@ namespace UnityEngine
         public bool isPlaying => playing && gameObject.activeInHierarchy;
         public float time => simulated;
         public void Play() { playing = true; simulated = 0f; }
-        public void Stop() => playing = false;
         public void Clear() => simulated = 0f;
         public void Simulate(float t, bool withChildren, bool restart)
         {
@@ -62,7 +61,6 @@ namespace UnityEngine
         public void SetFloat(string property, float value) => floats[property] = value;
         public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0f;
         public void SetTextureOffset(string property, Vector2 offset) => offsets[property] = offset;
-        public Vector2 GetTextureOffset(string property) => offsets.TryGetValue(property, out var v) ? v : Vector2.zero;
 
         internal Material Clone()
         {

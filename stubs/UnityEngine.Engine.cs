@@ -22,7 +22,6 @@ namespace UnityEngine
 
         /// <summary>Set by Application.Quit; the host stops.</summary>
         public static bool QuitRequested { get; internal set; }
-        public static string ActiveScene { get; private set; }
 
         internal static void Register(GameObject go) => objects.Add(go);
 
@@ -38,7 +37,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.transform.parent is null) DestroyNow(go);
             objects.RemoveAll(o => o.destroyed);
             coroutines.Clear();
-            ActiveScene = name;
             Build(scenes[name]);
         }
 
@@ -84,7 +82,6 @@ namespace UnityEngine
                 var op = pendingScene;
                 pendingScene = null;
                 LoadScene(op.sceneName);
-                op.isDone = true;
             }
         }
 
@@ -350,7 +347,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name) { tag = src.tag };
             go.activeSelfValue = src.activeSelfValue;
             if (src.transform is RectTransform srt) ((RectTransform)AddComponent(go, typeof(RectTransform))).sizeDelta = srt.sizeDelta;
             var t = go.transform;

@@ -7,11 +7,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
 
     public class Rigidbody : Component
     {
-        public float mass = 1f;
         public bool useGravity = true;
         public bool isKinematic;
         public bool freezeRotation;
@@ -26,14 +25,8 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            float dt = Time.deltaTime;
-            velocity += mode switch
-            {
-                ForceMode.Impulse => force / mass,
-                ForceMode.VelocityChange => force,
-                ForceMode.Acceleration => force * dt,
-                _ => force * dt / mass
-            };
+            // The mass is 1: an impulse changes the velocity by the force itself.
+            velocity += mode == ForceMode.Force ? force * Time.deltaTime : force;
         }
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)

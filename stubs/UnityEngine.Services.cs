@@ -109,11 +109,10 @@ namespace UnityEngine
     public static class Screen
     {
         public static float dpi { get; set; } = 96f;
-        public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -144,7 +143,6 @@ namespace UnityEngine
     {
         internal string sceneName;
         public bool allowSceneActivation { get; set; } = true;
-        public bool isDone { get; internal set; }
     }
 }
 

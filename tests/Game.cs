@@ -28,7 +28,7 @@ static class Game
 
     public static void Run(float seconds)
     {
-        for (int i = 0; i < Mathf.Max(1, (int)System.Math.Round(seconds / 0.02f)); i++) Engine.RunFrame(0.02f);
+        for (int i = 0; i < System.Math.Max(1, (int)System.Math.Round(seconds / 0.02f)); i++) Engine.RunFrame(0.02f);
     }
 
     public static csGameManager Manager => Singleton<csGameManager>.Instance;

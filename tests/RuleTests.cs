@@ -55,7 +55,8 @@ public class GameModeTests
         var timer = Game.Manager.m_Timer;
         timer.AddTime(2.5f - timer.GetTime());
         Game.Run(0.2f);
-        var launched = Singleton<csObjectPool>.Instance.transform.Cast<Transform>().Select(t => t.GetComponent<csObjectsInGame>())
+        var pool = Singleton<csObjectPool>.Instance.transform;
+        var launched = Enumerable.Range(0, pool.childCount).Select(i => pool.GetChild(i).GetComponent<csObjectsInGame>())
             .Where(o => o != null && o.gameObject.activeSelf).ToList();
         Assert.Contains(launched, o => o.m_Type == ObjectType.Apple && o.transform.position.y < 1f);
         Assert.DoesNotContain(launched, o => o.m_Type == ObjectType.DoubleScore);
