@@ -258,3 +258,32 @@ public class GrabTests
         Assert.Equal(Sword.Combo, Game.Manager.m_SwordManager.m_SwordAreas[3].m_Sword);
     }
 }
+
+public class PowerUpTests
+{
+    [Fact]
+    public void ASecondFreezeOrDoubleScoreRestartsItsTime()
+    {
+        Game.Load();
+        Game.Play(SceneType.TimeModel);
+        Game.Manager.StartDoubleScore();
+        Game.Run(4f);
+        Game.Manager.StartDoubleScore();
+        Game.Run(6f);
+        Assert.True(csGameSettings.m_IsDoubleScore);
+        Assert.True(Game.Manager.m_DoubleEffectObj.activeSelf);
+        Game.Run(2.1f);
+        Assert.False(csGameSettings.m_IsDoubleScore);
+
+        // Frozen time runs at half speed: 10 s of it last 20 s.
+        Game.Manager.StartForzen();
+        Game.Run(6f);
+        Game.Manager.StartForzen();
+        Game.Run(16f);
+        Assert.Equal(0.5f, Time.timeScale);
+        Assert.True(Game.Manager.m_FreezeEffectObj.activeSelf);
+        Game.Run(4.2f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Game.Manager.m_FreezeEffectObj.activeSelf);
+    }
+}

@@ -174,7 +174,7 @@ public class csGameManager : Singleton<csGameManager>
         if(m_FrozenTime != null)
         {
             m_FreezeEffectObj.SetActive(false);
-            StopCoroutine(PlayFrozenEffect());
+            StopCoroutine(m_FrozenTime);
         }
 
         m_FrozenTime = StartCoroutine(PlayFrozenEffect());
@@ -198,7 +198,7 @@ public class csGameManager : Singleton<csGameManager>
         if(m_DoubleScore != null)
         {
             m_DoubleEffectObj.SetActive(false);
-            StopCoroutine(PlayDoubleScore());
+            StopCoroutine(m_DoubleScore);
         }
 
         m_DoubleScore = StartCoroutine(PlayDoubleScore());
