@@ -47,6 +47,11 @@ public class JobTests
         Assert.Equal("1", run.Text(1, "InGameUI/GameResult/Leaderboard/DataGrid/Score0"));
         Assert.True(run.Sees(1, "sound GameManager/NewRecordAudio"));
         Assert.Contains("ClassicScore=1", run.Prefs);
+
+        var bombed = new HostRun(new Script().StartRound(-0.4f).At(10.26f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).Look());
+        Assert.True(bombed.Sees(0, "sound Explosion"));
+        Assert.True(bombed.Sees(0, "InGameUI/ClassicInfo/HP1"));
+        Assert.True(bombed.Sees(0, "GameResult/GameOverTitle"));
     }
 
     /// <summary>The time round's first two waves each throw three fruit from one pipe: one swing slices each.</summary>
@@ -94,7 +99,7 @@ public class JobTests
     }
 
     [Fact]
-    public void DoubleScoreDoublesPointsAndFrozenHalvesTime()
+    public void DoubleScoreFrozenBlueberryAndPartyTakeEffectWhenSliced()
     {
         var script = new Script().StartRound(0.4f).At(12.26f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).Look()
             .At(14.3f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).At(16f).Look().At(18f).Look();
@@ -107,6 +112,15 @@ public class JobTests
         Assert.True(run.Sees(1, "FreezeTip(Clone)"));
         Assert.Equal("00:22", run.Text(1, "InGameUI/TimeInfo/Time"));
         Assert.Equal("00:21", run.Text(2, "InGameUI/TimeInfo/Time"));
+
+        var party = new HostRun(new Script().StartRound(0.4f).At(16.38f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).Look()
+            .At(18.42f).Sweep(0.15f, 0.9f, 2.26f, 1.5f).Look().At(21f).Look());
+        Assert.Equal("00:22", party.Text(0, "InGameUI/TimeInfo/Time"));
+        Assert.True(party.Sees(0, "AddTimeTip(Clone)"));
+        Assert.True(party.Sees(1, "Effects/PartyEffect"));
+        Assert.True(party.Sees(1, "PartyTip(Clone)"));
+        Assert.Equal("00:21", party.Text(1, "InGameUI/TimeInfo/Time"));
+        Assert.Equal("00:21", party.Text(2, "InGameUI/TimeInfo/Time"));
     }
 
     [Fact]
