@@ -49,7 +49,7 @@ public static partial class Scenes
     public static void Logo()
     {
         Add<Camera>(Obj("Camera", null, P(0, 1.6f, 0)));
-        var logo = Child<Image>("Logo", Obj("Canvas").transform, P(0, 1.6f, 1.5f), true, i => i.sprite = Blank);
+        var logo = Child<Image>("Logo", Obj("Canvas").transform, P(0, 1.6f, 1.5f), true, i => { i.sprite = Blank; i.color = new Color(1, 1, 1, 0); });
         Add<csLogo>(logo.gameObject, l => l.m_Logo = logo);
     }
 

@@ -11,7 +11,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, InBack, OutBack }
+    public enum Ease { OutQuad, InBack, OutBack }
 
     public class Tween
     {
@@ -42,7 +42,6 @@ namespace DG.Tweening
             const float s = 1.70158f;
             switch (e)
             {
-                case Ease.Linear: return p => p;
                 case Ease.InBack: return p => p * p * ((s + 1) * p - s);
                 case Ease.OutBack: return p => { p -= 1; return p * p * ((s + 1) * p + s) + 1; };
                 default: return p => -p * (p - 2);

@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs build with messages held, then wakes every object it made, in order.</summary>
-        public static void Build(Action build)
+        static void Build(Action build)
         {
             int first = objects.Count;
             suspended++;

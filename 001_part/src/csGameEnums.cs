@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Values are cast from numbers: the wave profiles, csGameSettings' random lists and a party's
 /// 1..8 all name types by number.

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 // The fields that the bomb and orbit demo scripts use, each typed by its use.
