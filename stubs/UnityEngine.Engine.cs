@@ -201,33 +201,39 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Wakes or disables the tree when an object's activity in the hierarchy has changed.</summary>
+        internal static void ActiveChanged(GameObject root, bool wasActive)
+        {
+            bool active = root.activeInHierarchy;
+            if (wasActive && !active) Deactivated(root);
+            else if (!wasActive && active) Activate(root);
+        }
+
         /// <summary>OnDisable for behaviours that were active; their coroutines stop.</summary>
-        internal static void Deactivated(GameObject root)
+        static void Deactivated(GameObject root)
         {
             foreach (var go in Tree(root))
-            {
                 foreach (var c in go.components.ToList())
-                {
-                    if (!(c is MonoBehaviour mb)) continue;
-                    coroutines.RemoveAll(r => r.owner == mb);
-                    if (mb.onEnableCalled)
+                    if (c is MonoBehaviour mb)
                     {
-                        mb.onEnableCalled = false;
-                        Send(mb, "OnDisable");
+                        coroutines.RemoveAll(r => r.owner == mb);
+                        SendOnDisable(mb);
                     }
-                }
-            }
+        }
+
+        /// <summary>OnDisable once, for a behaviour that had OnEnable.</summary>
+        static void SendOnDisable(MonoBehaviour mb)
+        {
+            if (!mb.onEnableCalled) return;
+            mb.onEnableCalled = false;
+            Send(mb, "OnDisable");
         }
 
         internal static void EnabledChanged(MonoBehaviour mb)
         {
             if (!mb.gameObject.activeInHierarchy || !mb.awoken) return;
             if (mb.enabledValue) Wake(mb);
-            else if (mb.onEnableCalled)
-            {
-                mb.onEnableCalled = false;
-                Send(mb, "OnDisable");
-            }
+            else SendOnDisable(mb);
         }
 
         internal static Object FindObjectOfType(Type type)
@@ -235,7 +241,6 @@ namespace UnityEngine
             foreach (var go in objects)
             {
                 if (!go.activeInHierarchy) continue;
-                if (type == typeof(GameObject)) return go;
                 var c = go.GetComponent(type);
                 if (c != null) return c;
             }
@@ -255,7 +260,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) Deactivated(go);
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
                 go.transform.parentValue?.children.Remove(go.transform);
-                foreach (var c in go.components) { c.destroyed = true; if (c is MonoBehaviour mb) coroutines.RemoveAll(r => r.owner == mb); }
+                foreach (var c in go.components) c.destroyed = true;
                 go.destroyed = true;
             }
             else if (obj is Component c)
@@ -263,7 +268,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     coroutines.RemoveAll(r => r.owner == mb);
-                    if (mb.onEnableCalled) { mb.onEnableCalled = false; Send(mb, "OnDisable"); }
+                    SendOnDisable(mb);
                 }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;

@@ -65,8 +65,7 @@ namespace UnityEngine
             if (activeSelfValue == value) return;
             bool was = activeInHierarchy;
             activeSelfValue = value;
-            if (was && !activeInHierarchy) Engine.Deactivated(this);
-            else if (!was && activeInHierarchy) Engine.Activate(this);
+            Engine.ActiveChanged(this, was);
         }
 
         public Component AddComponent(Type type) => Engine.AddComponent(this, type);
@@ -157,9 +156,7 @@ namespace UnityEngine
                 var ps = p is null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            bool now = gameObject.activeInHierarchy;
-            if (was && !now) Engine.Deactivated(gameObject);
-            else if (!was && now) Engine.Activate(gameObject);
+            Engine.ActiveChanged(gameObject, was);
         }
 
         static float Div(float a, float b) => Math.Abs(b) < 1e-9f ? a : a / b;
