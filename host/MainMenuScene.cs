@@ -139,7 +139,7 @@ public static class MainMenuScene
         foreach (var type in Launched)
         {
             var go = type == ObjectType.Bomb ? BombTemplate() : FruitTemplate(type);
-            pool.m_ObjectPrefabs.Add(new csObject { m_Type = type, m_Object = go, m_MaxSize = 15 });
+            pool.m_ObjectPrefabs.Add(new csObject { m_Type = type, m_Object = go, m_MaxSize = 60 });
         }
     }
 
@@ -238,8 +238,8 @@ public static class MainMenuScene
             mode.LionFruits = new List<LionFruit>
             {
                 new LionFruit { m_Time = 27f, m_Type = ObjectType.Apple },
-                new LionFruit { m_Time = 24f, m_Type = ObjectType.LianPu },
-                new LionFruit { m_Time = 20f, m_Type = ObjectType.Watermelon }
+                new LionFruit { m_Time = 24f, m_Type = ObjectType.Watermelon },
+                new LionFruit { m_Time = 20f, m_Type = ObjectType.LianPu }
             };
         }
         return root.transform;

@@ -57,6 +57,9 @@ public static class Program
             case "hand":
                 OVRInput.SetLocalControllerPosition(Hand(w[1]), new Vector3(F(w[2]), F(w[3]), F(w[4])));
                 break;
+            case "turn":
+                OVRInput.SetLocalControllerRotation(Hand(w[1]), Quaternion.Euler(F(w[2]), F(w[3]), F(w[4])));
+                break;
             case "grip":
                 OVRInput.SetHandTrigger(Hand(w[1]), F(w[2]));
                 break;
@@ -65,6 +68,10 @@ public static class Program
                 break;
             case "mouse":
                 Input.SetMouse(w[1] == "none" ? -1 : int.Parse(w[1], Inv), new Vector3(F(w[2]), F(w[3]), 0), F(w[4]), F(w[5]));
+                break;
+            case "language":
+                if (!Enum.IsDefined(typeof(Language), w[1])) throw new ArgumentException(w[1]);
+                csLocalizationManager.Instance.ChangeLanguege(Enum.Parse<Language>(w[1]), null);
                 break;
             case "look":
                 Look();
@@ -90,11 +97,18 @@ public static class Program
         }
     }
 
-    /// <summary>The controller rig moves its hand anchors to the controllers' positions each frame.</summary>
+    /// <summary>The controller rig moves and turns its hand anchors as the controllers each frame.</summary>
     static void MoveRig()
     {
-        if (Scenes.LeftHandAnchor) Scenes.LeftHandAnchor.localPosition = OVRInput.GetLocalControllerPosition(OVRInput.Controller.LTouch);
-        if (Scenes.RightHandAnchor) Scenes.RightHandAnchor.localPosition = OVRInput.GetLocalControllerPosition(OVRInput.Controller.RTouch);
+        MoveAnchor(Scenes.LeftHandAnchor, OVRInput.Controller.LTouch);
+        MoveAnchor(Scenes.RightHandAnchor, OVRInput.Controller.RTouch);
+    }
+
+    static void MoveAnchor(Transform anchor, OVRInput.Controller controller)
+    {
+        if (!anchor) return;
+        anchor.localPosition = OVRInput.GetLocalControllerPosition(controller);
+        anchor.localRotation = OVRInput.GetLocalControllerRotation(controller);
     }
 
     /// <summary>The canvas groups above a graphic fade it with them.</summary>
@@ -139,6 +153,7 @@ public static class Program
                         break;
                     case TextMesh m: seen = true; text = m.text; alpha = m.color.a; break;
                     case Light l when l.enabled: Console.WriteLine(string.Format(Inv, "  light {0} intensity {1:F2}", GameObjectUtils.GetFullName(go), l.intensity)); break;
+                    case ParticleSystem p when p.isPlaying: Console.WriteLine(string.Format(Inv, "  particles {0} time {1:F2}", GameObjectUtils.GetFullName(go), p.time)); break;
                 }
             }
             if (!seen) continue;

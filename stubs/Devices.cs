@@ -15,6 +15,7 @@ public static class OVRInput
     static readonly Dictionary<Controller, float> vibrations = new Dictionary<Controller, float>();
 
     public static void SetLocalControllerPosition(Controller c, Vector3 p) => positions[c] = p;
+    public static void SetLocalControllerRotation(Controller c, Quaternion r) => rotations[c] = r;
     public static void SetHandTrigger(Controller c, float value) => handTriggers[c] = value;
 
     public static Vector3 GetLocalControllerPosition(Controller c) => positions.TryGetValue(c, out var p) ? p : Vector3.zero;

@@ -72,16 +72,23 @@ public class HostRun
         foreach (var line in Output.Split('\n'))
         {
             if (line.StartsWith("t ")) Looks.Add(look = new Dictionary<string, string>());
-            else if (look != null && line.StartsWith("  ")) look[Key(line.Trim())] = line.Trim();
+            else if (look != null && line.StartsWith("  ")) look[Unique(look, Key(line.Trim()))] = line.Trim();
             else if (look != null && line.StartsWith("camera ")) look[line.Split(' ')[1]] = line.Trim();
             else if (look != null && line.StartsWith("cursor ")) look[line.Trim()] = line.Trim();
         }
     }
 
-    /// <summary>An object's full name, or "sound name".</summary>
+    /// <summary>Objects of one name (a pool's clones) are told apart by a count after the first.</summary>
+    static string Unique(Dictionary<string, string> look, string key)
+    {
+        for (int i = 2; look.ContainsKey(key); i++) key = key.Split(" #")[0] + " #" + i;
+        return key;
+    }
+
+    /// <summary>An object's full name, or "sound name", "light name", "particles name".</summary>
     static string Key(string line)
     {
-        if (line.StartsWith("light ")) return string.Join(" ", line.Split(' ').Take(2));
+        if (line.StartsWith("light ") || line.StartsWith("particles ")) return string.Join(" ", line.Split(' ').Take(2));
         int at = line.IndexOf(" (", StringComparison.Ordinal);
         return line.StartsWith("sound ") || at < 0 ? line : line.Substring(0, at);
     }

@@ -75,14 +75,19 @@ public class JobTests
     [Fact]
     public void FreeRoundLionLaunchesItsScheduleAndASlicedLianPuJetsPipeFruit()
     {
-        var script = new Script().StartRound(0f).At(11.5f).Look().At(15f).Sweep(0.45f, 0.2f, 2f, 1.2f).At(15.82f).Look().At(18.5f).Look();
+        var script = new Script().StartRound(0f).At(11.5f).Look().At(12.32f).Look().At(15.44f).Look()
+            .At(19.1f).Sweep(0.15f, 0.2f, 2f, 1.2f).At(19.92f).Look().At(21.2f).Look();
         var run = new HostRun(script);
         Assert.True(run.Sees(0, "sound FreeMode/Lion/LionPrepareAudio"));
-        Assert.Equal("1", run.Text(1, "InGameUI/FreeInfo/Score"));
+        // The lion's fruit fly out of its mouth towards the player, off the pipes' line at z 1.5.
+        string FromLion(int look, string name) => run.Seen(look, "ObjectPool/" + name).Single(l => !l.StartsWith("sound") && !l.Split(", ")[2].StartsWith("1.50)"));
+        FromLion(1, "Apple");
+        FromLion(2, "Watermelon");
+        Assert.Equal("1", run.Text(3, "InGameUI/FreeInfo/Score"));
         // Pipe fruit peak under 1.9; the three jetted from the LianPu rise above it.
-        var jetted = run.Seen(1, "ObjectPool/").Where(l => !l.StartsWith("sound") && float.Parse(l.Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture) > 1.95f);
+        var jetted = run.Seen(3, "ObjectPool/").Where(l => !l.StartsWith("sound") && float.Parse(l.Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture) > 1.95f);
         Assert.Equal(3, jetted.Count());
-        Assert.True(run.Sees(2, "GameResult/GameOverTitle"));
+        Assert.True(run.Sees(4, "GameResult/GameOverTitle"));
         Assert.Contains("FreeScore=1", run.Prefs);
     }
 
@@ -229,10 +234,15 @@ public class JobTests
         Assert.False(chinese.Sees(0, "MainMenu/TitleArt/English"));
         Assert.Contains("Language=1", chinese.Prefs);
 
-        var stored = new HostRun(look, "MainMenu", "Language=0\n", "zh_CN.UTF-8");
+        // Switched in play, the menu follows once it shows again: a round, then its quit button.
+        var switched = Press(new Script().Wait(1.5f).Look().Line("language Chinese").StartRound(-0.4f).At(9f),
+            "back", "swipedown", "swipedown", "touchpad").Wait(3.6f).Look();
+        var stored = new HostRun(switched, "MainMenu", "Language=0\n", "zh_CN.UTF-8");
         Assert.Equal("Classic", stored.Text(0, "MainMenu/ClassicLabel"));
         Assert.Contains("sprite English", stored.Looks[0]["MainMenu/TitleImage"]);
         Assert.True(stored.Sees(0, "MainMenu/TitleArt/English"));
+        Assert.Equal("经典模式", stored.Text(1, "MainMenu/ClassicLabel"));
+        Assert.Contains("sprite Chinese", stored.Looks[1]["MainMenu/TitleImage"]);
     }
 
     [Fact]

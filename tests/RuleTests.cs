@@ -89,11 +89,14 @@ public class GameModeTests
         Game.Manager.m_Timer.StartTimer(30f);
         mode.StartLaunchFruit();
         Game.Run(6.2f);
-        Assert.Equal(1, mode.m_LeftGuanZiFruitInGame);
-        Game.Run(3f);
         Assert.Equal(0, mode.m_LeftGuanZiFruitInGame);
         Assert.Equal(GameState.Gaming, csGameSettings.m_CurrentGameState);
-        Game.Run(1.2f);
+        Game.Run(4f);
+        Assert.Equal(1, mode.m_LeftGuanZiFruitInGame);
+        Game.Run(1f);
+        Assert.Equal(GameState.Gaming, csGameSettings.m_CurrentGameState);
+        Game.Run(2f);
+        Assert.Equal(0, mode.m_LeftGuanZiFruitInGame);
         Assert.Equal(GameState.GameOver, csGameSettings.m_CurrentGameState);
     }
 }
