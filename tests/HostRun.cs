@@ -81,8 +81,9 @@ public class HostRun
     /// <summary>Objects of one name (a pool's clones) are told apart by a count after the first.</summary>
     static string Unique(Dictionary<string, string> look, string key)
     {
-        for (int i = 2; look.ContainsKey(key); i++) key = key.Split(" #")[0] + " #" + i;
-        return key;
+        var unique = key;
+        for (int i = 2; look.ContainsKey(unique); i++) unique = key + " #" + i;
+        return unique;
     }
 
     /// <summary>An object's full name, or "sound name", "light name", "particles name".</summary>
