@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>The host's scenes built in this process, after the game's static state is cleared.</summary>
@@ -18,7 +17,6 @@ static class Game
         csGameSettings.m_IsDoubleScore = false;
         csGameSettings.m_IsLoading = false;
         csGameSettings.m_ReadyToUnlockSwordList = new List<Sword>();
-        typeof(csPlayerData).GetField("SwordInfoList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<SwordInfo>());
         csInputManager.instance = null;
         Time.timeScale = 1f;
         Engine.RegisterScene("MainMenu", MainMenuScene.Build);

@@ -49,6 +49,8 @@ public class PlayerDataTests
         Assert.Equal(Sword.Normal1, csPlayerData.GetHandSword(OVRInput.Controller.LTouch));
         Assert.Equal(Sword.None, csPlayerData.GetHandSword(OVRInput.Controller.RTouch));
         Assert.Equal(0, csPlayerData.GetSwordInfo(Sword.Normal0).CarrierIndex);
+        csPlayerData.SetRightHandSword(Sword.Normal0);
+        Assert.Contains("SwordInfo=1;3;-1#2;2;-1#3;0;2#4;0;3#5;0;4", File.ReadAllLines("PlayerPrefs.txt"));
     }
 
     [Fact]

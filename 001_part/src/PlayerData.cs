@@ -51,6 +51,7 @@ public class csPlayerData : MonoBehaviour
         // locked, 1 unlocked with CarrierIndex as its rack slot, 2 left hand, 3 right hand (-1
         // slot). The default starts sword 1 in the right hand and swords 2 to 5 locked.
         string[] swordarr = PlayerPrefs.GetString("SwordInfo", "1;3;-1#2;0;1#3;0;2#4;0;3#5;0;4").Split('#');
+        SwordInfoList.Clear();
         for (int i = 0; i < swordarr.Length; i++)
         {
             string[] oneswordinfo = swordarr[i].Split(';');
