@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -35,5 +37,37 @@ public class SwordTests
         Assert.True(bomb.m_MeltBombObj.activeSelf);
         Assert.False(bomb.m_ExplosionObj.activeSelf);
         Assert.Equal(GameState.Gaming, csGameSettings.m_CurrentGameState);
+    }
+
+    [Fact]
+    public void AFlickEndingLeavesAnImpaledFruitImpaledAndPassesObjectsOutsideThePool()
+    {
+        Game.Load();
+        Game.Find("OVRCameraRig/RightHandAnchor").transform.position = new Vector3(0.3f, 1f, 0.3f);
+        Game.Run(1.5f);
+        Game.Play(SceneType.TimeModel);
+        var flick = Game.Manager.m_SwordManager.m_RightHandSword.GetComponentInChildren<csSwordFlickCollider>();
+        var blade = flick.GetComponent<BoxCollider>().bounds.center;
+        var fruit = Game.Spawn(ObjectType.Apple);
+        var stranger = new GameObject("Stranger") { tag = "WholeFruit" };
+        stranger.AddComponent<BoxCollider>().size = Vector3.one * 0.05f;
+        foreach (var body in new[] { fruit.m_RigidBody, stranger.AddComponent<Rigidbody>() })
+        {
+            body.useGravity = false;
+            body.transform.position = blade;
+        }
+        Game.Run(0.02f);
+        Assert.Equal(FruitState.Flicking, fruit.m_FruitState);
+
+        // The other blade skewers it while this one still touches it.
+        fruit.m_FruitState = FruitState.Impaled;
+        fruit.transform.position = stranger.transform.position = blade + Vector3.up;
+        var console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        Game.Run(0.02f);
+        Console.SetOut(console);
+        Assert.Equal(FruitState.Impaled, fruit.m_FruitState);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 }

@@ -49,10 +49,12 @@ public class csSwordFlickCollider : MonoBehaviour
     {
         if (other.gameObject.CompareTag("WholeFruit") || other.gameObject.CompareTag("Bomb"))
         {
-            // Unlike enter and stay, this does not check for null or for the sliced and impaled
-            // states, so an impaled fruit is reset to Normal here.
+            // Only a flicked fruit goes back to Normal; sliced and impaled ones keep their state.
             csObjectsInGame fruit = Singleton<csObjectPool>.Instance.GetObjectByGO(other.gameObject);
-            fruit.m_FruitState = FruitState.Normal;
+            if (fruit != null && fruit.m_FruitState == FruitState.Flicking)
+            {
+                fruit.m_FruitState = FruitState.Normal;
+            }
         }
     }
 }
