@@ -68,7 +68,7 @@ public class csDataReader : Singleton<csDataReader>
                 string[] values = line.Split(';');
 
                 LaunchType launch = (LaunchType)int.Parse(values[0]);
-                float time = float.Parse(values[1]);
+                float time = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
                 int backwave = 0;
 
                 List<ObjectType> randomfruit = new List<ObjectType>();
