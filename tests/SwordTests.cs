@@ -40,6 +40,15 @@ public class SwordTests
     }
 
     [Fact]
+    public void SixBombsSlicedTogetherInATimeRoundEachCostTen()
+    {
+        var sword = Hold(Sword.Normal0);
+        csGameSettings.m_ScoreInGame = 70;
+        for (int i = 0; i < 6; i++) sword.HandleSlice(Game.Spawn(ObjectType.Bomb).gameObject, Vector3.zero);
+        Assert.Equal(10, csGameSettings.m_ScoreInGame);
+    }
+
+    [Fact]
     public void AFlickEndingLeavesAnImpaledFruitImpaledAndPassesObjectsOutsideThePool()
     {
         Game.Load();

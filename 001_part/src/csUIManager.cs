@@ -64,9 +64,13 @@ public class csUIManager : MonoBehaviour
 
     public void ShowComb(TipsType type, int num, Vector3 pos)
     {
-        // Dequeue throws when a type has no tip left, that is, when more than five are showing at
-        // once. A tip goes back into the queue only once its Show callback runs.
-        csComb combo = m_TipDicByType[type].Dequeue();
+        // While all five tips of a type are showing, a sixth is not shown. A tip goes back into the
+        // queue only once its Show callback runs.
+        csComb combo;
+        if (!m_TipDicByType[type].TryDequeue(out combo))
+        {
+            return;
+        }
         // Depth is fixed at 1.75 whatever the input z. The tip is turned toward the player's eye.
         combo.transform.position = new Vector3(pos.x, pos.y, 1.75f);
         combo.transform.LookAt(m_CenterEyeT);
