@@ -84,9 +84,9 @@ public class csGrabSword : MonoBehaviour
 
     protected void CheckForGrabOrRelease(float prevFlex)
     {
-        // Both grab and rearm run only inside a sword area, so releasing the trigger elsewhere
-        // leaves grabbing disarmed.
-        if (m_CurrentSwordArea == null)
+        // Grabbing runs only inside a sword area; rearming runs anywhere, so a trigger released
+        // elsewhere still rearms it.
+        if (m_CurrentSwordArea == null && m_CanGrab)
             return;
 
         // Fires once when the trigger rises past grabBegin; m_CanGrab rearms only after it falls
@@ -146,9 +146,8 @@ public class csGrabSword : MonoBehaviour
 
     void OnTriggerExit(Collider otherCollider)
     {
-        // Leaving any EquipSword collider clears the tracked area, even if it is not the one
-        // selected.
-        if (otherCollider.CompareTag("EquipSword") && m_CurrentSwordArea != null)
+        // Only leaving the selected area clears it.
+        if (otherCollider.CompareTag("EquipSword") && m_CurrentSwordArea != null && otherCollider.GetComponent<csSwordArea>() == m_CurrentSwordArea)
         {
             m_CurrentSwordArea.DeSelect();
             m_CurrentSwordArea = null;
