@@ -53,6 +53,8 @@ public class csSwordManager : MonoBehaviour
         // Rack indices 0 to 4. Each slot is claimed by at most one blade; slots still free at the
         // end are shown empty.
         List<int> availableSlots = new List<int>() { 0, 1, 2, 3, 4 };
+        m_LeftHandSword = null;
+        m_RightHandSword = null;
 
         Array swordTypes = Enum.GetValues(typeof(Sword));
         foreach (Sword sword in swordTypes)
