@@ -46,7 +46,7 @@ public class csGameManager : Singleton<csGameManager>
     {
         instance = null;
 
-        if (instance)
+        if (!instance)
             instance = this;
 
         m_SceneManager = GetComponent<csSceneManager>();
