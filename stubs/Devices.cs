@@ -33,7 +33,6 @@ namespace HVRCORE
 
     public interface IController
     {
-        bool IsButtonPressed(ButtonType button);
         bool IsButtonDown(ButtonType button);
         bool IsTouchpadSwipeLeft();
         bool IsTouchpadSwipeRight();
@@ -55,7 +54,6 @@ namespace HVRCORE
         }
         bool Has(string what) => frame == Time.frameCount && pressed.Contains(what);
 
-        public bool IsButtonPressed(ButtonType button) => Has(button.ToString());
         public bool IsButtonDown(ButtonType button) => Has(button.ToString());
         public bool IsTouchpadSwipeLeft() => Has("SwipeLeft");
         public bool IsTouchpadSwipeRight() => Has("SwipeRight");

@@ -41,9 +41,8 @@ public class csInputManager : MonoBehaviour {
 
     public bool GetTouchpadPressedDown()
     {
-        // The touchpad counts for as long as it is held, while Button2 counts only on the frame it
-        // goes down.
-        return mController.IsButtonPressed(ButtonType.TouchpadClick) || mController.IsButtonDown(ButtonType.Button2);
+        // The touchpad and Button2 each count only on the frame they go down.
+        return mController.IsButtonDown(ButtonType.TouchpadClick) || mController.IsButtonDown(ButtonType.Button2);
     }
 
     public bool GetBackPressedDown()
