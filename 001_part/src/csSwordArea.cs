@@ -35,6 +35,7 @@ public class csSwordArea : MonoBehaviour {
 
     public MeshRenderer m_SelectDaoBinObj;
     public MeshRenderer m_SelectDaoRenObj;
+    Tweener m_SelectDaoBinTweener, m_SelectDaoRenTweener;
 
     public MeshRenderer m_DaoBinRenderer;
     public MeshRenderer m_DaoRenRenderer;
@@ -84,9 +85,10 @@ public class csSwordArea : MonoBehaviour {
     {
         m_SelectDaoBinObj.gameObject.SetActive(true);
         m_SelectDaoRenObj.gameObject.SetActive(true);
-        // Fades the glow up to 0.5 over 0.3 s. DeSelect sets it straight back to 0.22.
-        m_SelectDaoBinObj.material.DOFloat(0.5f, "_FPOW", 0.3f);
-        m_SelectDaoRenObj.material.DOFloat(0.5f, "_FPOW", 0.3f);
+        // Fades the glow up to 0.5 over 0.3 s. DeSelect stops the fade and sets it straight back
+        // to 0.22.
+        m_SelectDaoBinTweener = m_SelectDaoBinObj.material.DOFloat(0.5f, "_FPOW", 0.3f);
+        m_SelectDaoRenTweener = m_SelectDaoRenObj.material.DOFloat(0.5f, "_FPOW", 0.3f);
     }
 
     /// <summary>
@@ -94,6 +96,8 @@ public class csSwordArea : MonoBehaviour {
     /// </summary>
     public void DeSelect()
     {
+        if (m_SelectDaoBinTweener != null) m_SelectDaoBinTweener.Kill();
+        if (m_SelectDaoRenTweener != null) m_SelectDaoRenTweener.Kill();
         m_SelectDaoBinObj.material.SetFloat("_FPOW", 0.22f);
         m_SelectDaoRenObj.material.SetFloat("_FPOW", 0.22f);
         m_SelectDaoBinObj.gameObject.SetActive(false);
