@@ -1,5 +1,5 @@
-// The scenes, built in code in place of the engine's scene files: Logo, BombDemo (002_part's
-// bombs and orbiting camera) and, in MainMenuScene.cs, the game. Missing art is a blank
+// The scenes, built in code in place of the engine's scene files: Logo, BombDemo (the asset
+// demos' bombs and orbiting camera) and, in MainMenuScene.cs, the game. Missing art is a blank
 // placeholder: a renderer, image or sprite with nothing drawn.
 using System;
 using UnityEngine;
@@ -53,7 +53,7 @@ public static partial class Scenes
         Add<csLogo>(logo.gameObject, l => l.m_Logo = logo);
     }
 
-    /// <summary>002_part's three bombs, each with what its fields name, and a camera orbiting the middle one.</summary>
+    /// <summary>The asset demos' three bombs, each with what its fields name, and a camera orbiting the middle one.</summary>
     public static void BombDemo()
     {
         Transform middle = null;
