@@ -37,11 +37,6 @@ public class csGameManager : Singleton<csGameManager>
 
     private float StartTime;
 
-    public csGameManager() : base()
-    {
-
-    }
-
     private void Awake()
     {
         instance = null;
