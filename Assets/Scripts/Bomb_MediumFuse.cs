@@ -111,7 +111,7 @@ public partial class Bomb_MediumFuse : MonoBehaviour
             // Over 1 second the light drops from 1.5 toward fadeEnd; at t = 0.5 it sits halfway.
             ExplodeLight.intensity = Mathf.Lerp(
                 fadeStart,
-                (float)fadeEnd,
+                fadeEnd,
                 t / fadeTime
             );
             yield return null;

@@ -19,7 +19,7 @@ public class csObjectPool : Singleton<csObjectPool>
             // Every prefab must carry csObjectsInGame, or null is queued and later dereferenced.
             for (int i = 0; i < m_ObjectPrefabs[j].m_MaxSize; i++)
             {
-                GameObject go = (GameObject)Instantiate(m_ObjectPrefabs[j].m_Object);
+                GameObject go = Instantiate(m_ObjectPrefabs[j].m_Object);
                 go.transform.SetParent(transform);
                 queue.Enqueue(go.GetComponent<csObjectsInGame>());
 

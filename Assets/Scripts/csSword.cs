@@ -222,7 +222,7 @@ public class csSword : MonoBehaviour
 
             // With a single sample numberOfPositions is 0, so this divides 0 by 0. Example: a mean
             // step of 0.05 gives a magnitude of 5.
-            magnitude = (totalDistance / (float)numberOfPositions) * 100.0f;
+            magnitude = (totalDistance / numberOfPositions) * 100.0f;
 
             m_CurVelocity = m_direction * magnitude;
 
