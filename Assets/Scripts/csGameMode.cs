@@ -85,7 +85,7 @@ public class csGameMode : MonoBehaviour
     {
         if (m_StartLaunch)
         {
-            if (csGameSettings.m_InPartyState == 0)
+            if (csGameSettings.m_InPartyState == PartyState.Null)
             {
                 // m_TimeFator stretches each interval. For example, a 2 s interval with a factor
                 // of 1.5 waits 3 s.
@@ -136,7 +136,7 @@ public class csGameMode : MonoBehaviour
                     {
                         m_Time = 0;
                         m_PartyNum = 0;
-                        csGameSettings.m_InPartyState = 0;
+                        csGameSettings.m_InPartyState = PartyState.Null;
                         Singleton<csGameManager>.Instance.m_PartyEffectObj.SetActive(false);
                     }
                 }
@@ -193,7 +193,7 @@ public class csGameMode : MonoBehaviour
         m_Time = 0;
         m_StartLaunch = false;
         m_PartyNum = 0;
-        csGameSettings.m_InPartyState = 0;
+        csGameSettings.m_InPartyState = PartyState.Null;
         m_JetGuanZiFromLion = false;
         m_LionJetIndex = 0;
         m_LionJetFruit.Clear();

@@ -35,7 +35,7 @@ public class csGameSettings
     /// <summary>
     /// 是否在欢乐模式
     /// </summary>
-    public static int m_InPartyState = 0;
+    public static int m_InPartyState = PartyState.Null;
 
     /// <summary>
     /// 欢乐派对水果
