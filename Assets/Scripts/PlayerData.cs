@@ -132,7 +132,7 @@ public class csPlayerData : MonoBehaviour
         }
 
         //禁忌模式分數解鎖大錘子
-        if (type == SceneType.FreeModel && FreeScoreList[0] >= 2000 && GetSwordInfo(Sword.Lucky).State == 0)
+        if (type == SceneType.FreeModel && FreeScoreList[0] >= 2000 && GetSwordInfo(Sword.Lucky).State == (int)SwordState.UnInitialized)
         {
             UnlockSword(Sword.Lucky);
         }
@@ -202,7 +202,7 @@ public class csPlayerData : MonoBehaviour
     {
         PlayerPrefs.SetInt("TotalPlayNum", PlayerPrefs.GetInt("TotalPlayNum", 0) + 1);
         // The count is read back after the increment, so the sword unlocks on the 10th play.
-        if (PlayerPrefs.GetInt("TotalPlayNum") >= 10 && GetSwordInfo(Sword.Normal1).State == 0)
+        if (PlayerPrefs.GetInt("TotalPlayNum") >= 10 && GetSwordInfo(Sword.Normal1).State == (int)SwordState.UnInitialized)
         {
             UnlockSword(Sword.Normal1);
         }
@@ -212,7 +212,7 @@ public class csPlayerData : MonoBehaviour
     public static void AddTotalSliceFreeze()
     {
         PlayerPrefs.SetInt("TotalSliceFreeze", PlayerPrefs.GetInt("TotalSliceFreeze", 0) + 1);
-        if (PlayerPrefs.GetInt("TotalSliceFreeze") >= 5 && GetSwordInfo(Sword.Freeze).State == 0)
+        if (PlayerPrefs.GetInt("TotalSliceFreeze") >= 5 && GetSwordInfo(Sword.Freeze).State == (int)SwordState.UnInitialized)
         {
             UnlockSword(Sword.Freeze);
         }
@@ -258,7 +258,7 @@ public class csPlayerData : MonoBehaviour
         Sword _sword = Sword.None;
         if (controller == OVRInput.Controller.LTouch)
         {
-            var swordlist = SwordInfoList.Where(S => S.State == 2);
+            var swordlist = SwordInfoList.Where(S => S.State == (int)SwordState.InHandLeft);
             if (swordlist.Count() > 0)
             {
                 _sword = swordlist.First().Name;
@@ -267,7 +267,7 @@ public class csPlayerData : MonoBehaviour
         }
         else if(controller == OVRInput.Controller.RTouch)
         {
-            var swordlist = SwordInfoList.Where(S => S.State == 3);
+            var swordlist = SwordInfoList.Where(S => S.State == (int)SwordState.InHandRight);
             if (swordlist.Count() > 0)
             {
                 _sword = swordlist.First().Name;
@@ -283,7 +283,7 @@ public class csPlayerData : MonoBehaviour
         var swordlist = SwordInfoList.Where(S => S.Name == sword);
         if (swordlist.Count() > 0)
         {
-            swordlist.First().State = 2;
+            swordlist.First().State = (int)SwordState.InHandLeft;
             swordlist.First().CarrierIndex = -1;
         }
         SaveSwordData();
@@ -295,7 +295,7 @@ public class csPlayerData : MonoBehaviour
         var swordlist = SwordInfoList.Where(S => S.Name == sword);
         if (swordlist.Count() > 0)
         {
-            swordlist.First().State = 3;
+            swordlist.First().State = (int)SwordState.InHandRight;
             swordlist.First().CarrierIndex = -1;
         }
         SaveSwordData();

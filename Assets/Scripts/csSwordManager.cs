@@ -59,8 +59,8 @@ public class csSwordManager : MonoBehaviour
         Array swordTypes = Enum.GetValues(typeof(Sword));
         foreach (Sword sword in swordTypes)
         {
-            // Enum value 0 is skipped, so it is never placed in a hand or in the pool.
-            if ((int)sword == 0) continue;
+            // Sword.None is skipped, so it is never placed in a hand or in the pool.
+            if (sword == Sword.None) continue;
             //初始化每把剑的状态
             SwordInfo info = csPlayerData.GetSwordInfo(sword);
             if(availableSlots.Contains(info.CarrierIndex))
