@@ -1,8 +1,8 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Each job run from the start, in the host, as a player would.</summary>
-public class JobTests
+/// <summary>Each part of the game played from the start, in the host, as a player would.</summary>
+public class PlayTests
 {
     static float Intensity(string line) => float.Parse(line.Split("intensity ")[1], System.Globalization.CultureInfo.InvariantCulture);
     static float Alpha(string line) => float.Parse(line.Split("alpha ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
